@@ -1,0 +1,7 @@
+namespace Evtavio.Dependencies
+{
+    public interface IDocumentService
+    {
+        void OpenFileFromUrl(string url);
+    }
+}

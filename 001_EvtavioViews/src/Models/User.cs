@@ -1,0 +1,7 @@
+namespace Evtavio.Models
+{
+    public class User
+    {
+        public string Token { get; set; }
+    }
+}
