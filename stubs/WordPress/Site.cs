@@ -67,7 +67,7 @@ namespace WordPress
                     .FirstOrDefault(u => (string)u["username"] == form["username"] && (string)u["password"] == form["password"]);
                 if (user == null)
                 {
-                    Send(response, 403, "{\"code\":\"[jwt_auth] incorrect_password\",\"data\":{\"status\":403}}");
+                    Send(response, 403, "{\"code\":\"incorrect_password\"}");
                     return;
                 }
                 var token = Guid.NewGuid().ToString("N");
@@ -83,7 +83,7 @@ namespace WordPress
                     known = authorization.StartsWith("Bearer ") && tokens.Contains(authorization.Substring(7));
                 if (!known)
                 {
-                    Send(response, 401, "{\"code\":\"rest_not_logged_in\",\"data\":{\"status\":401}}");
+                    Send(response, 401, "{\"code\":\"rest_not_logged_in\"}");
                     return;
                 }
                 Send(response, 200, File.ReadAllText(Path.Combine(data, "posts.json")).Replace("\"/wp-content/", "\"" + Url + "/wp-content/"));
@@ -94,7 +94,7 @@ namespace WordPress
             }
             else
             {
-                Send(response, 404, "{\"code\":\"rest_no_route\",\"data\":{\"status\":404}}");
+                Send(response, 404, "{\"code\":\"rest_no_route\"}");
             }
         }
 
