@@ -57,7 +57,7 @@ namespace Plugin.DownloadManager
         static readonly HttpClient client = new HttpClient();
 
         // Where the files are written.
-        public string Folder { get; set; } = Path.Combine(Path.GetTempPath(), "Downloads");
+        static readonly string folder = Path.Combine(Path.GetTempPath(), "Downloads");
 
         public IDownloadFile CreateDownloadFile(string url) => new DownloadFile(url);
 
@@ -75,8 +75,8 @@ namespace Plugin.DownloadManager
                     response.EnsureSuccessStatusCode();
                     file.TotalBytesExpected = response.Content.Headers.ContentLength ?? 0;
                     file.Status = DownloadFileStatus.RUNNING;
-                    Directory.CreateDirectory(Folder);
-                    var path = Path.Combine(Folder, Path.GetFileName(new Uri(file.Url).LocalPath));
+                    Directory.CreateDirectory(folder);
+                    var path = Path.Combine(folder, Path.GetFileName(new Uri(file.Url).LocalPath));
                     using (var source = await response.Content.ReadAsStreamAsync())
                     using (var target = File.Create(path))
                     {
