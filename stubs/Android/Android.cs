@@ -1,5 +1,5 @@
 // Stand-in for the Android device API that DocumentService calls: the device prints each intent
-// that it starts and keeps them in a list.
+// that it starts and keeps them in a list, and throws for a type that no installed app views.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -57,12 +57,21 @@ namespace Android.Content
         }
     }
 
+    public class ActivityNotFoundException : Exception
+    {
+    }
+
     public class Context
     {
         public List<Intent> StartedActivities { get; } = new List<Intent>();
+        public HashSet<string> TypesWithNoApp { get; } = new HashSet<string>();
 
         public void StartActivity(Intent intent)
         {
+            if (TypesWithNoApp.Contains(intent.Type))
+            {
+                throw new ActivityNotFoundException();
+            }
             StartedActivities.Add(intent);
             Console.WriteLine($"intent: {intent.Action} {intent.Data} {intent.Type} {intent.Flags}");
         }

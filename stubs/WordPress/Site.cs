@@ -14,7 +14,7 @@ using System.Web;
 
 namespace WordPress
 {
-    public class Site : IDisposable
+    public class Site
     {
         readonly HttpListener listener = new HttpListener();
         readonly HashSet<string> tokens = new HashSet<string>();
@@ -37,8 +37,6 @@ namespace WordPress
             Console.WriteLine("site: " + site.Url);
             Thread.Sleep(Timeout.Infinite);
         }
-
-        public void Dispose() => listener.Close();
 
         async Task Serve()
         {
@@ -73,7 +71,7 @@ namespace WordPress
                 var token = Guid.NewGuid().ToString("N");
                 lock (tokens)
                     tokens.Add(token);
-                Send(response, 200, new JsonObject { ["token"] = token, ["user_email"] = (string)user["email"] }.ToJsonString());
+                Send(response, 200, new JsonObject { ["token"] = token }.ToJsonString());
             }
             else if (route == "GET /wp-json/wp/v2/posts")
             {

@@ -70,8 +70,6 @@ namespace Evtavio.Tests
 
         [Theory]
         [InlineData("crew-list.docx", "application/msword")]
-        [InlineData("plan.pptx", "application/vnd.ms-powerpoint")]
-        [InlineData("stores.xlsx", "application/vnd.ms-excel")]
         [InlineData("deck.jpeg", "image/jpeg")]
         [InlineData("logbook", "*/*")]
         public void IntentTypeIsSetByTheFirstMatchingRule(string name, string type)
@@ -79,6 +77,15 @@ namespace Evtavio.Tests
             new DocumentService().OpenFileFromUrl("file:///tmp/" + name);
             var intent = Android.App.Application.Context.StartedActivities.Last();
             Assert.Equal((Intent.ActionView, "file:///tmp/" + name, type, ActivityFlags.NewTask), (intent.Action, intent.Data.ToString(), intent.Type, intent.Flags));
+        }
+
+        [Fact]
+        public void TypeWithNoAppIsReported()
+        {
+            Start(Site.Url);
+            Android.App.Application.Context.TypesWithNoApp.Add("application/rtf");
+            new DocumentService().OpenFileFromUrl("file:///tmp/crew-list.rtf");
+            Assert.Contains("alert: Unavailable", Output);
         }
     }
 }

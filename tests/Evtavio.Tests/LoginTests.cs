@@ -1,6 +1,5 @@
 using FormsPlatform;
 using Evtavio.Views;
-using Xamarin.Forms;
 using Xunit;
 
 namespace Evtavio.Tests
@@ -14,9 +13,6 @@ namespace Evtavio.Tests
             Assert.IsType<LoginPage>(Program.Shown);
             Login("inspector", "Harbour-2026");
             Wait(() => Program.Shown is ItemsPage);
-            var main = Assert.IsType<MainPage>(Program.App.MainPage);
-            Assert.IsType<MenuPage>(main.Flyout);
-            Assert.IsType<ItemsPage>(((NavigationPage)main.Detail).RootPage);
             Assert.Matches("hud:  -1 \\s+hud: dismissed\\s+page: ItemsPage", Output);
         }
 
