@@ -28,7 +28,8 @@ namespace Evtavio.Tests
         public void IosDownloadOpensTheDownloadedFile()
         {
             var path = Path.Combine(Path.GetTempPath(), "Downloads", Path.GetFileName(Report));
-            File.Delete(path);
+            if (File.Exists(path))
+                File.Delete(path);
             Open(0, "iOS");
             Program.Do("press Download report");
             Wait(() => Output.Contains("intent:"));
